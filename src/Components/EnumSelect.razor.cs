@@ -1,0 +1,68 @@
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
+using Microsoft.AspNetCore.Components.Web;
+using Microsoft.Extensions.Localization;
+using System.Linq.Expressions;
+
+namespace FENTEVIO.AbpBasicTheme.Web.Components
+{
+    /// <summary>
+    /// Dropdown over every value of TEnum, each shown by its localized name. The struct and Enum
+    /// constraints let Enum.GetValues&lt;TEnum&gt;() list the members without a cast.
+    /// </summary>
+    public class EnumSelect<TEnum> : ComponentBase where TEnum : struct, Enum
+    {
+        [Parameter]
+        public TEnum Value { get; set; }
+
+        [Parameter]
+        public EventCallback<TEnum> ValueChanged { get; set; }
+
+        [Parameter]
+        public string Label { get; set; } = string.Empty;
+
+        [Parameter]
+        public Type? ResourceType { get; set; }
+        private IStringLocalizer L;
+
+        protected override void OnParametersSet()
+        {
+            // L is set only when ResourceType is given, so the localizer must come from
+            // ResourceType before the first render reads L.
+            if (ResourceType != null)
+            {
+                L = LocalizerFactory.Create(ResourceType);
+            }
+        }
+
+        [Inject] private IStringLocalizerFactory LocalizerFactory { get; set; } = null!;
+
+        protected override void BuildRenderTree(RenderTreeBuilder __builder)
+        {
+            __builder.OpenComponent<global::MudBlazor.MudSelect<TEnum>>(0);
+            __builder.AddComponentParameter(1, nameof(global::MudBlazor.MudSelect<TEnum>.Label), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(Label));
+            __builder.AddComponentParameter(2, nameof(global::MudBlazor.MudSelect<TEnum>.Value), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(Value));
+            __builder.AddComponentParameter(3, nameof(global::MudBlazor.MudSelect<TEnum>.ValueChanged), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<TEnum>(this, ValueChanged)));
+            // The For expression binds the select to Value so validation messages attach to this
+            // field.
+            __builder.AddComponentParameter(4, "For", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Expression<Func<TEnum>>>(() => Value));
+            __builder.AddAttribute(5, "ChildContent", (RenderFragment)(__builder2 =>
+            {
+                foreach (var item in Enum.GetValues<TEnum>())
+                {
+                    // Localization key per member, e.g. a member Active of an enum named Status
+                    // gives "Enum:Status:Active".
+                    var key = $"Enum:{typeof(TEnum).Name}:{item}";
+                    __builder2.OpenComponent<global::MudBlazor.MudSelectItem<TEnum>>(6);
+                    __builder2.AddComponentParameter(7, "Value", item);
+                    __builder2.AddComponentParameter(8, "ChildContent", (RenderFragment)(__builder3 =>
+                    {
+                        __builder3.AddContent(9, L[key]);
+                    }));
+                    __builder2.CloseComponent();
+                }
+            }));
+            __builder.CloseComponent();
+        }
+    }
+}

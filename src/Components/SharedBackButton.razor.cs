@@ -1,0 +1,27 @@
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
+using Microsoft.AspNetCore.Components.Web;
+
+namespace FENTEVIO.AbpBasicTheme.Web.Components
+{
+    /// <summary>
+    /// Button that goes up one path level by cutting the current address after its last slash.
+    /// </summary>
+    public class SharedBackButton : ComponentBase
+    {
+        [Inject]
+        private NavigationManager NavigationManager { get; set; } = null!;
+
+        protected override void BuildRenderTree(RenderTreeBuilder __builder)
+        {
+            __builder.OpenComponent<global::MudBlazor.MudButton>(0);
+            __builder.AddComponentParameter(1, nameof(global::MudBlazor.MudButton.StartIcon), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck("<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M20 11H7.83l5.59-5.59L12 4l-8 8 8 8 1.41-1.41L7.83 13H20v-2z\"/>"));
+            __builder.AddComponentParameter(2, nameof(global::MudBlazor.MudButton.OnClick), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<EventCallback<MouseEventArgs>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<MouseEventArgs>(this, () => NavigationManager.NavigateTo(NavigationManager.Uri.Substring(0, NavigationManager.Uri.LastIndexOf('/')) , false, false))));
+            __builder.AddAttribute(3, "ChildContent", (RenderFragment)(__builder2 =>
+            {
+                __builder2.AddMarkupContent(4, "\n    Back\n");
+            }));
+            __builder.CloseComponent();
+        }
+    }
+}

@@ -1,0 +1,53 @@
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
+using MudBlazor;
+
+namespace FENTEVIO.AbpBasicTheme.Web.Themes.Basic;
+
+/// <summary>
+/// Icon button holding a menu with the current user's name, a profile link and a logout link.
+/// </summary>
+public class PersonCard : ComponentBase
+{
+    [Inject]
+    private Volo.Abp.Users.ICurrentUser CurrentUser { get; set; } = null!;
+
+    /// <summary>
+    /// Same SVG markup as ManageAccount's icon; change both together to keep the two account
+    /// buttons alike.
+    /// </summary>
+    private const string AccountIcon = "<g><rect fill=\"none\" height=\"24\" width=\"24\"/></g><g><path d=\"M12 2C6.48 2 2 6.48 2 12s4.48 10 10 10 10-4.48 10-10S17.52 2 12 2zm0 4c1.93 0 3.5 1.57 3.5 3.5S13.93 13 12 13s-3.5-1.57-3.5-3.5S10.07 6 12 6zm0 14c-2.03 0-4.43-.82-6.14-2.88C7.55 15.8 9.68 15 12 15s4.45.8 6.14 2.12C16.43 19.18 14.03 20 12 20z\"/></g>";
+
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
+    {
+        builder.OpenComponent<MudIconButton>(0);
+        builder.AddAttribute(1, "Icon", AccountIcon);
+        builder.AddAttribute(2, "Color", Color.Inherit);
+        builder.AddAttribute(3, "Size", Size.Medium);
+        builder.AddAttribute(4, "ChildContent", (RenderFragment)(button =>
+        {
+            button.OpenComponent<MudMenu>(5);
+            button.AddAttribute(6, "ChildContent", (RenderFragment)(menu =>
+            {
+                menu.OpenComponent<MudMenuItem>(7);
+                // Has no Href, so it only displays the name; when UserName is null the item
+                // renders empty.
+                menu.AddAttribute(8, "ChildContent", (RenderFragment)(item => item.AddContent(9, CurrentUser.UserName)));
+                menu.CloseComponent();
+                menu.AddMarkupContent(10, "\n            ");
+                menu.OpenComponent<MudMenuItem>(11);
+                // Root-relative paths, the same routes ManageAccount links to.
+                menu.AddAttribute(12, "Href", "/account/profile");
+                menu.AddAttribute(13, "ChildContent", (RenderFragment)(item => item.AddContent(14, "Profile")));
+                menu.CloseComponent();
+                menu.AddMarkupContent(15, "\n            ");
+                menu.OpenComponent<MudMenuItem>(16);
+                menu.AddAttribute(17, "Href", "/account/logout");
+                menu.AddAttribute(18, "ChildContent", (RenderFragment)(item => item.AddContent(19, "Logout")));
+                menu.CloseComponent();
+            }));
+            button.CloseComponent();
+        }));
+        builder.CloseComponent();
+    }
+}

@@ -4,7 +4,8 @@ using Microsoft.Extensions.DependencyInjection;
 using Volo.Abp.Account;
 using Volo.Abp.AspNetCore.Components.Web.Theming;
 using Volo.Abp.AspNetCore.Components.Web.Theming.MudBlazor;
-using Volo.Abp.AspNetCore.Components.Web.Theming.Routing;
+using Volo.Abp.AspNetCore.Components.Web.Theming.MudBlazor.Routing;
+using Volo.Abp.AspNetCore.Components.Web.Theming.MudBlazor.Toolbars;
 using Volo.Abp.Modularity;
 
 namespace FENTEVIO.AbpBasicTheme.Web;
@@ -26,6 +27,11 @@ public class FentevioAbpBasicThemeWebModule : AbpModule
             // Lets the router discover the routable pages defined in this assembly alongside the
             // host's own pages.
             options.AdditionalAssemblies.Add(typeof(FentevioAbpBasicThemeWebModule).Assembly);
+        });
+
+        Configure<AbpToolbarOptions>(options =>
+        {
+            options.Contributors.Add(new BasicThemeToolbarContributor());
         });
     }
 }

@@ -7,15 +7,11 @@ using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.Extensions.Localization;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.JSInterop;
-using Blazorise;
 using MudBlazor;
-using Volo.Abp.AspNetCore.Components.Web.Theming.Routing;
 using FENTEVIO.AbpBasicTheme.Web;
 using Localization.Resources.AbpUi;
 using Microsoft.Extensions.DependencyInjection;
-using Volo.Abp.AspNetCore.Components.Web.Theming.Toolbars;
 using Volo.Abp.UI.Navigation;
-using Volo.Abp.AspNetCore.Components.Web.Theming.Routing;
 
 namespace FENTEVIO.AbpBasicTheme.Web
 {

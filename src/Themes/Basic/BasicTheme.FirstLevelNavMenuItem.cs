@@ -5,7 +5,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Routing;
 using MudBlazor;
-using Volo.Abp.Ui.LayoutHooks;
 using Volo.Abp.UI.Navigation;
 
 namespace FENTEVIO.AbpBasicTheme.Web.Themes.Basic;

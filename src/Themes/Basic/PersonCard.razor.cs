@@ -5,7 +5,7 @@ using MudBlazor;
 namespace FENTEVIO.AbpBasicTheme.Web.Themes.Basic;
 
 /// <summary>
-/// Icon button holding a menu with the current user's name, a profile link and a logout link.
+/// Menu opened by an icon button, with the current user's name, a profile link and a logout link.
 /// </summary>
 public class PersonCard : ComponentBase
 {
@@ -20,33 +20,33 @@ public class PersonCard : ComponentBase
 
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
-        builder.OpenComponent<MudIconButton>(0);
-        builder.AddAttribute(1, "Icon", AccountIcon);
-        builder.AddAttribute(2, "Color", Color.Inherit);
-        builder.AddAttribute(3, "Size", Size.Medium);
-        builder.AddAttribute(4, "ChildContent", (RenderFragment)(button =>
+        builder.OpenComponent<MudMenu>(0);
+        builder.AddAttribute(1, "ActivatorContent", (RenderFragment<MenuContext>)(context => button =>
         {
-            button.OpenComponent<MudMenu>(5);
-            button.AddAttribute(6, "ChildContent", (RenderFragment)(menu =>
-            {
-                menu.OpenComponent<MudMenuItem>(7);
-                // Has no Href, so it only displays the name; when UserName is null the item
-                // renders empty.
-                menu.AddAttribute(8, "ChildContent", (RenderFragment)(item => item.AddContent(9, CurrentUser.UserName)));
-                menu.CloseComponent();
-                menu.AddMarkupContent(10, "\n            ");
-                menu.OpenComponent<MudMenuItem>(11);
-                // Root-relative paths, the same routes ManageAccount links to.
-                menu.AddAttribute(12, "Href", "/account/profile");
-                menu.AddAttribute(13, "ChildContent", (RenderFragment)(item => item.AddContent(14, "Profile")));
-                menu.CloseComponent();
-                menu.AddMarkupContent(15, "\n            ");
-                menu.OpenComponent<MudMenuItem>(16);
-                menu.AddAttribute(17, "Href", "/account/logout");
-                menu.AddAttribute(18, "ChildContent", (RenderFragment)(item => item.AddContent(19, "Logout")));
-                menu.CloseComponent();
-            }));
+            button.OpenComponent<MudIconButton>(2);
+            button.AddAttribute(3, "Icon", AccountIcon);
+            button.AddAttribute(4, "Color", Color.Inherit);
+            button.AddAttribute(5, "Size", Size.Medium);
             button.CloseComponent();
+        }));
+        builder.AddAttribute(6, "ChildContent", (RenderFragment)(menu =>
+        {
+            menu.OpenComponent<MudMenuItem>(7);
+            // Has no Href, so it only displays the name; when UserName is null the item
+            // renders empty.
+            menu.AddAttribute(8, "ChildContent", (RenderFragment)(item => item.AddContent(9, CurrentUser.UserName)));
+            menu.CloseComponent();
+            menu.AddMarkupContent(10, "\n            ");
+            menu.OpenComponent<MudMenuItem>(11);
+            // Root-relative paths, the same routes ManageAccount links to.
+            menu.AddAttribute(12, "Href", "/account/profile");
+            menu.AddAttribute(13, "ChildContent", (RenderFragment)(item => item.AddContent(14, "Profile")));
+            menu.CloseComponent();
+            menu.AddMarkupContent(15, "\n            ");
+            menu.OpenComponent<MudMenuItem>(16);
+            menu.AddAttribute(17, "Href", "/account/logout");
+            menu.AddAttribute(18, "ChildContent", (RenderFragment)(item => item.AddContent(19, "Logout")));
+            menu.CloseComponent();
         }));
         builder.CloseComponent();
     }

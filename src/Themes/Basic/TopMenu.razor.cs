@@ -18,6 +18,7 @@ namespace FENTEVIO.AbpBasicTheme.Web.Themes.Basic
             __builder.OpenComponent<MudBlazor.MudMenu>(0);
             __builder.AddComponentParameter(1, "FullWidth", true);
             __builder.AddComponentParameter(2, "Class", "mud-width-full");
+            __builder.AddComponentParameter(8, "Icon", MudBlazor.Icons.Material.Filled.Menu);
             __builder.AddAttribute(3, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) =>
             {
                 // Until the main menu loads, or if loading fails, _items stays empty and the menu

@@ -12,8 +12,8 @@ public class TopMenuLayout : LayoutComponentBase
     /// </summary>
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
-        // The theme, dialog and snackbar providers sit outside MudLayout, so dialogs and snackbars
-        // opened from any page have a host.
+        // The theme, dialog, snackbar and popover providers sit outside MudLayout, so dialogs,
+        // snackbars, menus and selects opened from any page have a host.
         builder.OpenComponent<MudThemeProvider>(0);
         builder.CloseComponent();
         builder.AddMarkupContent(1, "\n");
@@ -21,6 +21,8 @@ public class TopMenuLayout : LayoutComponentBase
         builder.CloseComponent();
         builder.AddMarkupContent(3, "\n");
         builder.OpenComponent<MudSnackbarProvider>(4);
+        builder.CloseComponent();
+        builder.OpenComponent<MudPopoverProvider>(31);
         builder.CloseComponent();
         builder.AddMarkupContent(5, "\n\n");
 

@@ -87,6 +87,8 @@ public class FirstLevelNavMenuItem : ComponentBase, IDisposable
         builder.OpenComponent<MudNavGroup>(7);
         builder.AddComponentParameter(8, "Icon", MenuItem.Icon);
         builder.AddComponentParameter(9, "Title", MenuItem.DisplayName);
+        builder.AddComponentParameter(13, "Expanded", IsSubMenuOpen);
+        builder.AddComponentParameter(14, "ExpandedChanged", EventCallback.Factory.Create<bool>(this, ToggleSubMenu));
         builder.AddAttribute(10, "ChildContent", (RenderFragment)(groupContent =>
         {
             // Children are sorted by Order; equal Order values keep their original relative order.

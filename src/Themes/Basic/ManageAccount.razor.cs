@@ -1,5 +1,6 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
+using Microsoft.AspNetCore.Components.Web;
 using MudBlazor;
 
 namespace FENTEVIO.AbpBasicTheme.Web.Themes.Basic;
@@ -27,6 +28,8 @@ public class ManageAccount : ComponentBase
             activator.AddAttribute(3, "Icon", AccountIcon);
             activator.AddAttribute(4, "Color", Color.Inherit);
             activator.AddAttribute(5, "Size", Size.Medium);
+            // MudBlazor leaves opening to the activator it is given.
+            activator.AddAttribute(16, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, e => context.ToggleAsync(e)));
             activator.CloseComponent();
         }));
         builder.AddAttribute(6, "ChildContent", (RenderFragment)(menu =>

@@ -1,0 +1,22 @@
+using FENTEVIO.AbpBasicTheme.Example;
+using Volo.Abp;
+
+var builder = WebApplication.CreateBuilder(args);
+// Serves MudBlazor's and the framework's files from the build output, as in development.
+builder.WebHost.UseStaticWebAssets();
+builder.Services.AddRazorComponents().AddInteractiveServerComponents();
+builder.Services.AddAuthorizationCore();
+await builder.Services.AddApplicationAsync<ExampleHostModule>(options =>
+    options.Services.ReplaceConfiguration(builder.Configuration));
+
+var app = builder.Build();
+await app.Services.GetRequiredService<IAbpApplicationWithExternalServiceProvider>().InitializeAsync(app.Services);
+
+// Every address gets the same document; the interactive router then shows the page or the
+// not-found text.
+app.UseStatusCodePagesWithReExecute("/");
+app.UseAntiforgery();
+app.MapStaticAssets();
+// Pages check authorization in the interactive router (App), not on the HTTP request.
+app.MapRazorComponents<ExampleDocument>().AddInteractiveServerRenderMode().AllowAnonymous();
+app.Run();

@@ -1,4 +1,5 @@
 using FENTEVIO.AbpBasicTheme.Example;
+using Microsoft.AspNetCore.Http.HttpResults;
 using Volo.Abp;
 
 var builder = WebApplication.CreateBuilder(args);
@@ -12,11 +13,10 @@ await builder.Services.AddApplicationAsync<ExampleHostModule>(options =>
 var app = builder.Build();
 await app.Services.GetRequiredService<IAbpApplicationWithExternalServiceProvider>().InitializeAsync(app.Services);
 
-// Every address gets the same document; the interactive router then shows the page or the
-// not-found text.
-app.UseStatusCodePagesWithReExecute("/");
 app.UseAntiforgery();
 app.MapStaticAssets();
 // Pages check authorization in the interactive router (App), not on the HTTP request.
 app.MapRazorComponents<ExampleDocument>().AddInteractiveServerRenderMode().AllowAnonymous();
+// Any other address gets the same document; the interactive router then shows the not-found text.
+app.MapFallback(() => new RazorComponentResult<ExampleDocument>());
 app.Run();

@@ -122,10 +122,10 @@ public class BooksPage : ComponentBase
         builder.AddComponentParameter(45, "OnRowClick", EventCallback.Factory.Create<Book>(this, book => Navigation.NavigateTo($"books/{book.Id}")));
         builder.AddComponentParameter(46, "ChildContent", (RenderFragment)(columns =>
         {
-            AddColumn(columns, 47, "Name", b => b.Name);
-            AddColumn(columns, 48, "Author", b => Store.AuthorName(b.AuthorId));
-            AddColumn(columns, 49, "Type", b => b.Type.ToString());
-            AddColumn(columns, 50, "Published", b => b.Published.ToString("dd/MM/yyyy"));
+            columns.AddContent(47, Column("Name", b => b.Name));
+            columns.AddContent(48, Column("Author", b => Store.AuthorName(b.AuthorId)));
+            columns.AddContent(49, Column("Type", b => b.Type.ToString()));
+            columns.AddContent(50, Column("Published", b => b.Published.ToString("dd/MM/yyyy")));
         }));
         builder.AddComponentParameter(51, "MobileTemplate", (RenderFragment<Book>)(book => card =>
         {
@@ -138,16 +138,14 @@ public class BooksPage : ComponentBase
         builder.CloseComponent();
     }
 
-    private static void AddColumn(RenderTreeBuilder builder, int sequence, string title, Expression<Func<Book, string>> property)
+    private static RenderFragment Column(string title, Expression<Func<Book, string>> property) => builder =>
     {
-        builder.OpenRegion(sequence);
         builder.OpenComponent<PropertyColumn<Book, string>>(0);
         builder.AddComponentParameter(1, "Title", title);
         builder.AddComponentParameter(2, "Property", property);
         builder.AddComponentParameter(3, "Sortable", false);
         builder.CloseComponent();
-        builder.CloseRegion();
-    }
+    };
 }
 
 /// <summary>

@@ -59,4 +59,34 @@ public class ModuleTests
 
         Assert.Empty(toolbar.Items);
     }
+
+    [Fact]
+    public async Task Message_and_notification_services_are_the_themes_one_per_scope()
+    {
+        using var application = await StartAsync();
+        using var scope1 = application.ServiceProvider.CreateScope();
+        using var scope2 = application.ServiceProvider.CreateScope();
+
+        var message = scope1.ServiceProvider.GetRequiredService<BasicThemeMudBlazorUiMessageService>();
+        var notification = scope1.ServiceProvider.GetRequiredService<BasicThemeMudBlazorUiNotificationService>();
+
+        Assert.Same(message, scope1.ServiceProvider.GetRequiredService<BasicThemeMudBlazorUiMessageService>());
+        Assert.NotSame(message, scope2.ServiceProvider.GetRequiredService<BasicThemeMudBlazorUiMessageService>());
+        Assert.Same(notification, scope1.ServiceProvider.GetRequiredService<BasicThemeMudBlazorUiNotificationService>());
+        Assert.NotSame(notification, scope2.ServiceProvider.GetRequiredService<BasicThemeMudBlazorUiNotificationService>());
+    }
+
+    [Fact]
+    public void PageStateStore_keeps_a_saved_state_and_answers_default_or_throws_otherwise()
+    {
+        var store = new PageStateStore();
+        var filter = new List<string> { "novel" };
+
+        store.Save("books.filter", filter);
+
+        Assert.Same(filter, store.Get<List<string>>("books.filter"));
+        Assert.Null(store.Get<List<string>>("missing"));
+        Assert.Equal(0, store.Get<int>("missing"));
+        Assert.Throws<InvalidCastException>(() => store.Get<string>("books.filter"));
+    }
 }

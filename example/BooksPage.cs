@@ -72,48 +72,34 @@ public class BooksPage : ComponentBase
         builder.AddComponentParameter(13, "OnSearch", EventCallback.Factory.Create(this, () => _grid.ReloadAsync()));
         builder.AddComponentParameter(14, "SearchFields", (RenderFragment)(fields =>
         {
-            fields.OpenComponent<MudItem>(15);
-            fields.AddComponentParameter(16, "xs", 12);
-            fields.AddComponentParameter(17, "md", 3);
-            fields.AddAttribute(18, "ChildContent", (RenderFragment)(item =>
+            fields.AddContent(15, Field(3, item =>
             {
-                item.OpenComponent<EnumSelect<BookType>>(19);
-                item.AddComponentParameter(20, "Label", "Type");
-                item.AddComponentParameter(21, "ResourceType", typeof(ExampleResource));
-                item.AddComponentParameter(22, "Value", _filter.Type);
-                item.AddComponentParameter(23, "ValueChanged", EventCallback.Factory.Create<BookType>(this, value => _filter.Type = value));
+                item.OpenComponent<EnumSelect<BookType>>(0);
+                item.AddComponentParameter(1, "Label", "Type");
+                item.AddComponentParameter(2, "ResourceType", typeof(ExampleResource));
+                item.AddComponentParameter(3, "Value", _filter.Type);
+                item.AddComponentParameter(4, "ValueChanged", EventCallback.Factory.Create<BookType>(this, value => _filter.Type = value));
                 item.CloseComponent();
             }));
-            fields.CloseComponent();
-
-            fields.OpenComponent<MudItem>(24);
-            fields.AddComponentParameter(25, "xs", 12);
-            fields.AddComponentParameter(26, "md", 3);
-            fields.AddAttribute(27, "ChildContent", (RenderFragment)(item =>
+            fields.AddContent(16, Field(3, item =>
             {
-                item.OpenComponent<SharedLookupSelect<Author, int>>(28);
-                item.AddComponentParameter(29, "Label", "Author");
-                item.AddComponentParameter(30, "Items", Store.Authors);
-                item.AddComponentParameter(31, "ItemValueFunc", new Func<Author, int>(a => a.Id));
-                item.AddComponentParameter(32, "ItemTextFunc", new Func<Author, string>(a => a.Name));
-                item.AddComponentParameter(33, "Value", _filter.AuthorId);
-                item.AddComponentParameter(34, "ValueChanged", EventCallback.Factory.Create<int>(this, value => _filter.AuthorId = value));
+                item.OpenComponent<SharedLookupSelect<Author, int>>(0);
+                item.AddComponentParameter(1, "Label", "Author");
+                item.AddComponentParameter(2, "Items", Store.Authors);
+                item.AddComponentParameter(3, "ItemValueFunc", new Func<Author, int>(a => a.Id));
+                item.AddComponentParameter(4, "ItemTextFunc", new Func<Author, string>(a => a.Name));
+                item.AddComponentParameter(5, "Value", _filter.AuthorId);
+                item.AddComponentParameter(6, "ValueChanged", EventCallback.Factory.Create<int>(this, value => _filter.AuthorId = value));
                 item.CloseComponent();
             }));
-            fields.CloseComponent();
-
-            fields.OpenComponent<MudItem>(35);
-            fields.AddComponentParameter(36, "xs", 12);
-            fields.AddComponentParameter(37, "md", 4);
-            fields.AddAttribute(38, "ChildContent", (RenderFragment)(item =>
+            fields.AddContent(17, Field(4, item =>
             {
-                item.OpenComponent<SharedDateRangePicker>(39);
-                item.AddComponentParameter(40, "Label", "Published");
-                item.AddComponentParameter(41, "DateRange", _filter.Published);
-                item.AddComponentParameter(42, "DateRangeChanged", EventCallback.Factory.Create<DateRange>(this, value => _filter.Published = value));
+                item.OpenComponent<SharedDateRangePicker>(0);
+                item.AddComponentParameter(1, "Label", "Published");
+                item.AddComponentParameter(2, "DateRange", _filter.Published);
+                item.AddComponentParameter(3, "DateRangeChanged", EventCallback.Factory.Create<DateRange>(this, value => _filter.Published = value));
                 item.CloseComponent();
             }));
-            fields.CloseComponent();
         }));
         builder.CloseComponent();
 
@@ -137,6 +123,18 @@ public class BooksPage : ComponentBase
         builder.AddComponentReferenceCapture(56, grid => _grid = (SharedDataGrid<Book>)grid);
         builder.CloseComponent();
     }
+
+    /// <summary>
+    /// A search field's grid cell: the full row on phones, md of 12 columns from md up.
+    /// </summary>
+    private static RenderFragment Field(int md, RenderFragment content) => builder =>
+    {
+        builder.OpenComponent<MudItem>(0);
+        builder.AddComponentParameter(1, "xs", 12);
+        builder.AddComponentParameter(2, "md", md);
+        builder.AddAttribute(3, "ChildContent", content);
+        builder.CloseComponent();
+    };
 
     private static RenderFragment Column(string title, Expression<Func<Book, string>> property) => builder =>
     {

@@ -147,7 +147,7 @@ public class ComponentTests : ThemeTestContext
         Assert.Equal("unset", url);
 
         cut.FindComponent<InputFile>().UploadFiles(InputFileContent.CreateFromBinary([1, 2, 3], "small.png", contentType: "image/png"));
-        cut.WaitForAssertion(() => Assert.Equal("data:image/png;base64,AQID", cut.Find("img").GetAttribute("src")), TimeSpan.FromSeconds(3));
+        cut.WaitForAssertion(() => Assert.Equal("data:image/png;base64,AQID", cut.Find("img").GetAttribute("src")));
         Assert.Equal("data:image/png;base64,AQID", url);
         Assert.DoesNotContain("exceeds", cut.Markup);
 

@@ -22,6 +22,8 @@ public abstract class ThemeTestContext : BunitContext
 {
     protected ThemeTestContext()
     {
+        // Waits end as soon as they pass; the room is for a first render on a loaded machine.
+        DefaultWaitTimeout = TimeSpan.FromSeconds(10);
         JSInterop.Mode = JSRuntimeMode.Loose;
         Application = ModuleTests.StartAsync(services =>
         {

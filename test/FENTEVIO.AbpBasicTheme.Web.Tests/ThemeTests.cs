@@ -56,6 +56,12 @@ public class LayoutTests : ThemeTestContext
         Assert.Contains("Page body", cut.Find(".mud-main-content").TextContent);
         JSInterop.VerifyInvoke("console.log");
 
+        Assert.Contains("mud-drawer--closed", cut.Find(".mud-drawer").ClassName);
+        cut.Find(".mud-appbar button").Click();
+        Assert.Contains("mud-drawer--open", cut.Find(".mud-drawer").ClassName);
+        cut.Find(".mud-appbar button").Click();
+        Assert.Contains("mud-drawer--closed", cut.Find(".mud-drawer").ClassName);
+
         await cut.InvokeAsync(() => Services.GetService<ISnackbar>()!.Add("Saved"));
         await cut.InvokeAsync(() => Services.GetService<IDialogService>()!.ShowAsync<MudPageHeader>("Dialog title"));
         cut.WaitForAssertion(() => Assert.Contains("Dialog title", cut.Markup));
@@ -74,6 +80,7 @@ public class LayoutTests : ThemeTestContext
         Assert.Contains("FENTEVIO", text);
         Assert.Contains("Login", text);
         Assert.Equal(["Home", "Books", "Library"], cut.FindAll(".mud-popover-provider .mud-menu-item").Select(i => i.TextContent.Trim()));
+        Assert.Equal(["http://localhost/", "http://localhost/books", null], cut.FindAll(".mud-popover-provider .mud-menu-item").Select(i => i.GetAttribute("href")));
         Assert.Contains("Page body", cut.Find(".mud-main-content").TextContent);
     }
 

@@ -1,12 +1,13 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
+using Microsoft.AspNetCore.Components.Web;
 using MudBlazor;
 
 namespace FENTEVIO.AbpBasicTheme.Web.Themes.Basic;
 
 /// <summary>
-/// Default layout: an app bar with the branding and the main toolbar, a side drawer with the main
-/// menu, and the page body.
+/// Default layout: an app bar with the drawer's menu button, the branding and the main toolbar, a
+/// side drawer with the main menu, and the page body.
 /// </summary>
 public class MainLayout : LayoutComponentBase
 {
@@ -30,6 +31,12 @@ public class MainLayout : LayoutComponentBase
             layoutBuilder.AddComponentParameter(7, "Elevation", 1);
             layoutBuilder.AddAttribute(8, "ChildContent", (RenderFragment)(appBarBuilder =>
             {
+                appBarBuilder.OpenComponent<MudIconButton>(27);
+                appBarBuilder.AddComponentParameter(28, "Icon", Icons.Material.Filled.Menu);
+                appBarBuilder.AddComponentParameter(29, "Color", Color.Inherit);
+                appBarBuilder.AddComponentParameter(30, "Edge", Edge.Start);
+                appBarBuilder.AddComponentParameter(31, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => _drawerOpen = !_drawerOpen));
+                appBarBuilder.CloseComponent();
                 appBarBuilder.OpenComponent<Branding>(9);
                 appBarBuilder.CloseComponent();
                 appBarBuilder.OpenComponent<MudSpacer>(10);

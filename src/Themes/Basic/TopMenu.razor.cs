@@ -8,6 +8,7 @@ namespace FENTEVIO.AbpBasicTheme.Web.Themes.Basic
     public class TopMenu : ComponentBase
     {
         [Inject] private IMenuManager MenuManager { get; set; } = default!;
+        [Inject] private NavigationManager NavigationManager { get; set; } = default!;
 
         /// <summary>
         /// Sequence numbers are fixed per source position, not per item, so the loop reuses 4 to 7
@@ -26,7 +27,7 @@ namespace FENTEVIO.AbpBasicTheme.Web.Themes.Basic
                 foreach (var item in _items)
                 {
                     __builder2.OpenComponent<MudBlazor.MudMenuItem>(4);
-                    __builder2.AddComponentParameter(5, "Href", item.Url);
+                    __builder2.AddComponentParameter(5, "Href", item.Url == null ? null : NavigationManager.ToAbsoluteUri(item.Url.TrimStart('/', '~')).AbsoluteUri);
                     __builder2.AddAttribute(6, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder3) =>
                     {
                         __builder3.AddContent(7, item.DisplayName);

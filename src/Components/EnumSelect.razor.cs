@@ -23,12 +23,11 @@ namespace FENTEVIO.AbpBasicTheme.Web.Components
 
         [Parameter]
         public Type? ResourceType { get; set; }
-        private IStringLocalizer L;
+        private IStringLocalizer? L;
 
         protected override void OnParametersSet()
         {
-            // L is set only when ResourceType is given, so the localizer must come from
-            // ResourceType before the first render reads L.
+            // L is set only when ResourceType is given; without it each member shows its own name.
             if (ResourceType != null)
             {
                 L = LocalizerFactory.Create(ResourceType);
@@ -57,7 +56,7 @@ namespace FENTEVIO.AbpBasicTheme.Web.Components
                     __builder2.AddComponentParameter(7, "Value", item);
                     __builder2.AddComponentParameter(8, "ChildContent", (RenderFragment)(__builder3 =>
                     {
-                        __builder3.AddContent(9, L[key]);
+                        __builder3.AddContent(9, L != null ? L[key] : item.ToString());
                     }));
                     __builder2.CloseComponent();
                 }

@@ -16,7 +16,12 @@ namespace FENTEVIO.AbpBasicTheme.Web.Components
         {
             __builder.OpenComponent<global::MudBlazor.MudButton>(0);
             __builder.AddComponentParameter(1, nameof(global::MudBlazor.MudButton.StartIcon), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck("<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M20 11H7.83l5.59-5.59L12 4l-8 8 8 8 1.41-1.41L7.83 13H20v-2z\"/>"));
-            __builder.AddComponentParameter(2, nameof(global::MudBlazor.MudButton.OnClick), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<EventCallback<MouseEventArgs>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<MouseEventArgs>(this, () => NavigationManager.NavigateTo(NavigationManager.Uri.Substring(0, NavigationManager.Uri.LastIndexOf('/')) , false, false))));
+            __builder.AddComponentParameter(2, nameof(global::MudBlazor.MudButton.OnClick), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<EventCallback<MouseEventArgs>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<MouseEventArgs>(this, () =>
+            {
+                // A trailing slash is dropped first, so "books/7/" goes up to "books" as "books/7" does.
+                var path = NavigationManager.ToBaseRelativePath(NavigationManager.Uri).TrimEnd('/');
+                NavigationManager.NavigateTo(path.Substring(0, Math.Max(0, path.LastIndexOf('/'))), false, false);
+            })));
             __builder.AddAttribute(3, "ChildContent", (RenderFragment)(__builder2 =>
             {
                 __builder2.AddMarkupContent(4, "\n    Back\n");

@@ -187,14 +187,14 @@ namespace FENTEVIO.AbpBasicTheme.Web.Components
         [Parameter] public EventCallback<T> SelectedItemChanged { get; set; }
         #endregion
 
-        protected override async Task OnInitializedAsync()
+        protected override async Task OnParametersSetAsync()
         {
-            // Items is copied only at initialization, so a later change to the Items parameter
-            // does not reach _items.
+            // Items is taken each time the parameters are set, so a later change to the Items
+            // parameter reaches _items.
             if (OnServerData == null && Items != null)
                 _items = Items;
 
-            await base.OnInitializedAsync();
+            await base.OnParametersSetAsync();
         }
 
         protected override async Task OnAfterRenderAsync(bool firstRender)

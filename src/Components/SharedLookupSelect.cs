@@ -114,10 +114,11 @@ public class SharedLookupSelect<TItem, TValue> : ComponentBase
                         // equals Value; if none matches, the field shows empty.
                         _selectedItem = Items.FirstOrDefault(i => EqualityComparer<TValue>.Default.Equals(ItemValueFunc(i), Value));
                     }
-                    else if (SearchFunc != null && _selectedItem == null)
+                    else if (SearchFunc != null && (_selectedItem == null || !EqualityComparer<TValue>.Default.Equals(ItemValueFunc(_selectedItem), Value)))
                     {
-                        // An empty query is sent, so the item is found only if SearchFunc returns
-                        // it for empty text.
+                        // Looked up again when Value no longer matches the shown item. An empty
+                        // query is sent, so the item is found only if SearchFunc returns it for
+                        // empty text.
                         var results = await SearchFunc(string.Empty);
                         if (results != null)
                         {

@@ -22,8 +22,10 @@ public class ComponentTests : ThemeTestContext
         b.AddContent(1, content);
     });
 
-    [Fact]
-    public void EnumSelect_shows_resource_names_and_binds_both_ways()
+    [Theory]
+    [InlineData(typeof(ExampleResource), "All types|Novel|Poetry|Science fiction|History")]
+    [InlineData(null, "Any|Novel|Poetry|ScienceFiction|History")]
+    public void EnumSelect_shows_resource_names_and_binds_both_ways(Type? resourceType, string names)
     {
         var value = BookType.Poetry;
         var cut = RenderWithPopovers(b =>
@@ -31,13 +33,13 @@ public class ComponentTests : ThemeTestContext
             b.OpenComponent<EnumSelect<BookType>>(0);
             b.AddComponentParameter(1, "Value", value);
             b.AddComponentParameter(2, "ValueChanged", EventCallback.Factory.Create<BookType>(this, v => value = v));
-            b.AddComponentParameter(3, "ResourceType", typeof(ExampleResource));
+            b.AddComponentParameter(3, "ResourceType", resourceType);
             b.CloseComponent();
         });
         Assert.Equal("Poetry", cut.Find("input").GetAttribute("value"));
 
         cut.Find(".mud-select .mud-input-control").MouseDown();
-        Assert.Equal(["All types", "Novel", "Poetry", "Science fiction", "History"], cut.FindAll(".mud-list-item").Select(i => i.TextContent.Trim()));
+        Assert.Equal(names.Split('|'), cut.FindAll(".mud-list-item").Select(i => i.TextContent.Trim()));
         cut.FindAll(".mud-list-item")[3].Click();
 
         Assert.Equal(BookType.ScienceFiction, value);
@@ -132,6 +134,10 @@ public class ComponentTests : ThemeTestContext
 
         byId.WaitForAssertion(() => Assert.Equal("Mary Shelley", byId.Find("input").GetAttribute("value")));
         Assert.Equal("Herodotus", sameType.Find("input").GetAttribute("value"));
+
+        // The parent sets another id in code: the field follows it.
+        byId.Render(p => p.Add(l => l.Value, 2));
+        byId.WaitForAssertion(() => Assert.Equal("Charles Dickens", byId.Find("input").GetAttribute("value")));
     }
 
     [Fact]
@@ -258,6 +264,18 @@ public class ComponentTests : ThemeTestContext
 
         Assert.Equal(2, _requests[^1].Page);
         Assert.Equal(["Book 21", "Book 22", "Book 23", "Book 24", "Book 25"], cut.FindAll(".cursor-pointer").Select(c => c.TextContent));
+    }
+
+    [Fact]
+    public void SharedDataGrid_shows_Items_that_the_parent_sets_after_the_first_render()
+    {
+        var cut = Render<SharedDataGrid<int>>(p => p
+            .Add(g => g.Items, new List<int>())
+            .Add(g => g.MobileTemplate, i => b => b.AddContent(0, $"Book {i}")));
+
+        cut.Render(p => p.Add(g => g.Items, [1, 2, 3]));
+
+        Assert.Equal(["Book 1", "Book 2", "Book 3"], cut.FindAll(".cursor-pointer").Select(c => c.TextContent));
     }
 
     [Theory]

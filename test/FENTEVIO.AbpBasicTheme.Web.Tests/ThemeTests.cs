@@ -2,8 +2,11 @@ using Bunit;
 using FENTEVIO.AbpBasicTheme.Web.Themes.Basic;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Web;
+using Microsoft.Extensions.DependencyInjection;
+using System.Reflection;
 using MudBlazor;
 using Volo.Abp.AspNetCore.Components.Web.Theming.Layout;
+using Volo.Abp.UI.Navigation;
 using AbpPageHeader = Volo.Abp.AspNetCore.Components.Web.Theming.MudBlazor.Layout.PageHeader;
 using Xunit;
 
@@ -111,6 +114,39 @@ public class NavMenuTests : ThemeTestContext
 
         cut.InvokeAsync(() => SignIn.SignIn("bob"));
         cut.WaitForAssertion(() => Assert.Contains("My profile", cut.Markup));
+    }
+
+    private sealed class MenuThatFailsOnReload : IMenuManager
+    {
+        private int _loads;
+
+        public Task<ApplicationMenu> GetMainMenuAsync()
+        {
+            if (_loads++ > 0)
+            {
+                throw new InvalidOperationException("The menu is down.");
+            }
+            var menu = new ApplicationMenu();
+            menu.Items.Add(new ApplicationMenuItem("Books", "~/books"));
+            return Task.FromResult(menu);
+        }
+    }
+
+    [Fact]
+    public async Task NavMenu_keeps_its_menu_when_the_reload_fails()
+    {
+        Services.AddSingleton<IMenuManager>(new MenuThatFailsOnReload());
+        var cut = Render<NavMenu>();
+        // A server circuit ends on the dispatcher's unhandled exceptions; bUnit only raises them.
+        Exception? escaped = null;
+        typeof(Dispatcher).GetEvent("UnhandledException", BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance)!.AddMethod!
+            .Invoke(Renderer.Dispatcher, [new UnhandledExceptionEventHandler((_, e) => escaped = (Exception)e.ExceptionObject)]);
+
+        await cut.InvokeAsync(() => SignIn.SignIn("bob"));
+        await cut.InvokeAsync(() => { });
+
+        Assert.Null(escaped);
+        Assert.Contains("Books", cut.Markup);
     }
 
     [Fact]

@@ -17,6 +17,10 @@ public class NavMenu : ComponentBase, IDisposable
 
     protected override async Task OnInitializedAsync()
     {
+        // Subscribed before the first load, so a Dispose during that load removes the handler and
+        // the provider keeps no reference to this component.
+        AuthenticationStateProvider.AuthenticationStateChanged += AuthenticationStateProviderOnAuthenticationStateChanged;
+
         try
         {
             Menu = await MenuManager.GetMainMenuAsync();
@@ -25,10 +29,6 @@ public class NavMenu : ComponentBase, IDisposable
         {
             Console.WriteLine(e.Message);
         }
-
-        // Subscribed only after the first load. Dispose removes the handler so the provider keeps
-        // no reference to this component.
-        AuthenticationStateProvider.AuthenticationStateChanged += AuthenticationStateProviderOnAuthenticationStateChanged;
     }
 
     public void Dispose()
@@ -38,7 +38,14 @@ public class NavMenu : ComponentBase, IDisposable
 
     private async void AuthenticationStateProviderOnAuthenticationStateChanged(Task<AuthenticationState> task)
     {
-        Menu = await MenuManager.GetMainMenuAsync();
+        try
+        {
+            Menu = await MenuManager.GetMainMenuAsync();
+        }
+        catch (Exception e)
+        {
+            Console.WriteLine(e.Message);
+        }
         // The event can be raised outside the renderer's context, so the re-render is routed
         // through InvokeAsync.
         await InvokeAsync(StateHasChanged);

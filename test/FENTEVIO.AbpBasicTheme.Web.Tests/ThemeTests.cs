@@ -139,7 +139,7 @@ public class NavMenuTests : ThemeTestContext
         var cut = Render<NavMenu>();
         // A server circuit ends on the dispatcher's unhandled exceptions; bUnit only raises them.
         Exception? escaped = null;
-        typeof(Dispatcher).GetEvent("UnhandledException", BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance)!.AddMethod!
+        typeof(Dispatcher).GetEvent("UnhandledException", BindingFlags.NonPublic | BindingFlags.Instance)!.AddMethod!
             .Invoke(Renderer.Dispatcher, [new UnhandledExceptionEventHandler((_, e) => escaped = (Exception)e.ExceptionObject)]);
 
         await cut.InvokeAsync(() => SignIn.SignIn("bob"));

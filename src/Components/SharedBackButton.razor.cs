@@ -1,6 +1,7 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
+using MudBlazor;
 
 namespace FENTEVIO.AbpBasicTheme.Web.Components
 {
@@ -15,7 +16,7 @@ namespace FENTEVIO.AbpBasicTheme.Web.Components
         protected override void BuildRenderTree(RenderTreeBuilder __builder)
         {
             __builder.OpenComponent<global::MudBlazor.MudButton>(0);
-            __builder.AddComponentParameter(1, nameof(global::MudBlazor.MudButton.StartIcon), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck("<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M20 11H7.83l5.59-5.59L12 4l-8 8 8 8 1.41-1.41L7.83 13H20v-2z\"/>"));
+            __builder.AddComponentParameter(1, nameof(global::MudBlazor.MudButton.StartIcon), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(Icons.Material.Filled.ArrowBack));
             __builder.AddComponentParameter(2, nameof(global::MudBlazor.MudButton.OnClick), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<EventCallback<MouseEventArgs>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<MouseEventArgs>(this, () =>
             {
                 // A trailing slash is dropped first, so "books/7/" goes up to "books" as "books/7" does.

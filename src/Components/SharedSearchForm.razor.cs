@@ -53,7 +53,7 @@ public class SharedSearchForm : ComponentBase
                         gridItem.AddComponentParameter(20, "Variant", Variant.Filled);
                         gridItem.AddComponentParameter(21, "Color", Color.Default);
                         gridItem.AddComponentParameter(22, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, OnSearchClick));
-                        gridItem.AddComponentParameter(23, "StartIcon", "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M15.5 14h-.79l-.28-.27C15.41 12.59 16 11.11 16 9.5 16 5.91 13.09 3 9.5 3S3 5.91 3 9.5 5.91 16 9.5 16c1.61 0 3.09-.59 4.23-1.57l.27.28v.79l5 4.99L20.49 19l-4.99-5zm-6 0C7.01 14 5 11.99 5 9.5S7.01 5 9.5 5 14 7.01 14 9.5 11.99 14 9.5 14z\"/>");
+                        gridItem.AddComponentParameter(23, "StartIcon", Icons.Material.Filled.Search);
                         gridItem.AddAttribute(24, "ChildContent", (RenderFragment)(buttonContent => buttonContent.AddContent(25, SearchButtonText)));
                         gridItem.CloseComponent();
                     }));
@@ -80,7 +80,7 @@ public class SharedSearchForm : ComponentBase
             // Only sets the flag; the handler created through EventCallback.Factory with this
             // component re-renders it, which then adds the drawer.
             mobile.AddComponentParameter(36, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => { _isOpen = true; }));
-            mobile.AddComponentParameter(37, "StartIcon", "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M10 18h4v-2h-4v2zM3 6v2h18V6H3zm3 7h12v-2H6v2z\"/>");
+            mobile.AddComponentParameter(37, "StartIcon", Icons.Material.Filled.FilterList);
             mobile.AddAttribute(38, "ChildContent", (RenderFragment)(openContent => openContent.AddContent(39, SearchButtonText)));
             mobile.CloseComponent();
             mobile.CloseElement();
@@ -115,14 +115,14 @@ public class SharedSearchForm : ComponentBase
                     drawer.AddAttribute(57, "ChildContent", (RenderFragment)(heading =>
                     {
                         heading.OpenComponent<MudIcon>(58);
-                        heading.AddComponentParameter(59, "Icon", "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M15.5 14h-.79l-.28-.27C15.41 12.59 16 11.11 16 9.5 16 5.91 13.09 3 9.5 3S3 5.91 3 9.5 5.91 16 9.5 16c1.61 0 3.09-.59 4.23-1.57l.27.28v.79l5 4.99L20.49 19l-4.99-5zm-6 0C7.01 14 5 11.99 5 9.5S7.01 5 9.5 5 14 7.01 14 9.5 11.99 14 9.5 14z\"/>");
+                        heading.AddComponentParameter(59, "Icon", Icons.Material.Filled.Search);
                         heading.AddComponentParameter(60, "Class", "me-2");
                         heading.CloseComponent();
                         heading.AddContent(61, SearchButtonText);
                     }));
                     drawer.CloseComponent();
                     drawer.OpenComponent<MudIconButton>(63);
-                    drawer.AddComponentParameter(64, "Icon", "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M19 6.41L17.59 5 12 10.59 6.41 5 5 6.41 10.59 12 5 17.59 6.41 19 12 13.41 17.59 19 19 17.59 13.41 12z\"/>");
+                    drawer.AddComponentParameter(64, "Icon", Icons.Material.Filled.Close);
                     drawer.AddComponentParameter(65, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => { _isOpen = false; }));
                     drawer.AddComponentParameter(66, "Size", Size.Small);
                     drawer.CloseComponent();
@@ -138,7 +138,7 @@ public class SharedSearchForm : ComponentBase
                         stack.AddComponentParameter(75, "Variant", Variant.Filled);
                         stack.AddComponentParameter(76, "Color", Color.Secondary);
                         stack.AddComponentParameter(77, "Size", Size.Small);
-                        stack.AddComponentParameter(78, "StartIcon", "<path d=\"M0 0h24v24H0V0z\" fill=\"none\"/><path d=\"M15.5 14h-.79l-.28-.27c1.2-1.4 1.82-3.31 1.48-5.34-.47-2.78-2.79-5-5.59-5.34-4.23-.52-7.79 3.04-7.27 7.27.34 2.8 2.56 5.12 5.34 5.59 2.03.34 3.940-.28 5.34-1.48l.27.28v.79l4.25 4.250c.41.41 1.08.41 1.49 0 .41-.41.41-1.08 0-1.49L15.5 14zm-6 0C7.01 14 5 11.99 5 9.5S7.01 5 9.5 5 14 7.01 14 9.5 11.99 14 9.5 14z\"/>".Replace("3.940", "3.94").Replace("4.250", "4.25"));
+                        stack.AddComponentParameter(78, "StartIcon", Icons.Material.Rounded.Search);
                         // Closes the drawer before running the search so it is hidden even while
                         // OnSearch is still running.
                         stack.AddComponentParameter(79, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, HandleMobileSearch));

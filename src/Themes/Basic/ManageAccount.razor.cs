@@ -13,19 +13,13 @@ public class ManageAccount : ComponentBase
     [Inject]
     private NavigationManager NavigationManager { get; set; } = null!;
 
-    /// <summary>
-    /// SVG inner markup; MudBlazor renders an icon string of this form as the contents of an svg
-    /// element.
-    /// </summary>
-    private const string AccountIcon = "<g><rect fill=\"none\" height=\"24\" width=\"24\"/></g><g><path d=\"M12 2C6.48 2 2 6.48 2 12s4.48 10 10 10 10-4.48 10-10S17.52 2 12 2zm0 4c1.93 0 3.5 1.57 3.5 3.5S13.93 13 12 13s-3.5-1.57-3.5-3.5S10.07 6 12 6zm0 14c-2.03 0-4.43-.82-6.14-2.88C7.55 15.8 9.68 15 12 15s4.45.8 6.14 2.12C16.43 19.18 14.03 20 12 20z\"/></g>";
-
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
         builder.OpenComponent<MudMenu>(0);
         builder.AddAttribute(1, "ActivatorContent", (RenderFragment<MenuContext>)(context => activator =>
         {
             activator.OpenComponent<MudIconButton>(2);
-            activator.AddAttribute(3, "Icon", AccountIcon);
+            activator.AddAttribute(3, "Icon", Icons.Material.Filled.AccountCircle);
             activator.AddAttribute(4, "Color", Color.Inherit);
             activator.AddAttribute(5, "Size", Size.Medium);
             // MudBlazor leaves opening to the activator it is given.

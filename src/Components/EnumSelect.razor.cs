@@ -2,6 +2,7 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.Localization;
+using MudBlazor;
 using System.Linq.Expressions;
 
 namespace FENTEVIO.AbpBasicTheme.Web.Components
@@ -38,13 +39,13 @@ namespace FENTEVIO.AbpBasicTheme.Web.Components
 
         protected override void BuildRenderTree(RenderTreeBuilder __builder)
         {
-            __builder.OpenComponent<global::MudBlazor.MudSelect<TEnum>>(0);
-            __builder.AddComponentParameter(1, nameof(global::MudBlazor.MudSelect<TEnum>.Label), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(Label));
-            __builder.AddComponentParameter(2, nameof(global::MudBlazor.MudSelect<TEnum>.Value), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(Value));
-            __builder.AddComponentParameter(3, nameof(global::MudBlazor.MudSelect<TEnum>.ValueChanged), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<TEnum>(this, ValueChanged)));
+            __builder.OpenComponent<MudSelect<TEnum>>(0);
+            __builder.AddComponentParameter(1, nameof(MudSelect<TEnum>.Label), Label);
+            __builder.AddComponentParameter(2, nameof(MudSelect<TEnum>.Value), Value);
+            __builder.AddComponentParameter(3, nameof(MudSelect<TEnum>.ValueChanged), EventCallback.Factory.Create<TEnum>(this, ValueChanged));
             // The For expression binds the select to Value so validation messages attach to this
             // field.
-            __builder.AddComponentParameter(4, "For", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Expression<Func<TEnum>>>(() => Value));
+            __builder.AddComponentParameter(4, "For", (Expression<Func<TEnum>>)(() => Value));
             __builder.AddAttribute(5, "ChildContent", (RenderFragment)(__builder2 =>
             {
                 foreach (var item in Enum.GetValues<TEnum>())
@@ -52,7 +53,7 @@ namespace FENTEVIO.AbpBasicTheme.Web.Components
                     // Localization key per member, e.g. a member Active of an enum named Status
                     // gives "Enum:Status:Active".
                     var key = $"Enum:{typeof(TEnum).Name}:{item}";
-                    __builder2.OpenComponent<global::MudBlazor.MudSelectItem<TEnum>>(6);
+                    __builder2.OpenComponent<MudSelectItem<TEnum>>(6);
                     __builder2.AddComponentParameter(7, "Value", item);
                     __builder2.AddComponentParameter(8, "ChildContent", (RenderFragment)(__builder3 =>
                     {

@@ -15,14 +15,14 @@ namespace FENTEVIO.AbpBasicTheme.Web.Components
 
         protected override void BuildRenderTree(RenderTreeBuilder __builder)
         {
-            __builder.OpenComponent<global::MudBlazor.MudButton>(0);
-            __builder.AddComponentParameter(1, nameof(global::MudBlazor.MudButton.StartIcon), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(Icons.Material.Filled.ArrowBack));
-            __builder.AddComponentParameter(2, nameof(global::MudBlazor.MudButton.OnClick), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<EventCallback<MouseEventArgs>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<MouseEventArgs>(this, () =>
+            __builder.OpenComponent<MudButton>(0);
+            __builder.AddComponentParameter(1, nameof(MudButton.StartIcon), Icons.Material.Filled.ArrowBack);
+            __builder.AddComponentParameter(2, nameof(MudButton.OnClick), EventCallback.Factory.Create<MouseEventArgs>(this, () =>
             {
                 // A trailing slash is dropped first, so "books/7/" goes up to "books" as "books/7" does.
                 var path = NavigationManager.ToBaseRelativePath(NavigationManager.Uri).TrimEnd('/');
                 NavigationManager.NavigateTo(path.Substring(0, Math.Max(0, path.LastIndexOf('/'))), false, false);
-            })));
+            }));
             __builder.AddAttribute(3, "ChildContent", (RenderFragment)(__builder2 =>
             {
                 __builder2.AddMarkupContent(4, "\n    Back\n");

@@ -25,28 +25,28 @@ namespace FENTEVIO.AbpBasicTheme.Web.Components
 
         protected override void BuildRenderTree(RenderTreeBuilder __builder)
         {
-            __builder.OpenComponent<global::MudBlazor.MudHidden>(0);
-            __builder.AddComponentParameter(1, nameof(global::MudBlazor.MudHidden.Breakpoint), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(global::MudBlazor.Breakpoint.SmAndDown));
+            __builder.OpenComponent<MudHidden>(0);
+            __builder.AddComponentParameter(1, nameof(MudHidden.Breakpoint), Breakpoint.SmAndDown);
             __builder.AddAttribute(2, "ChildContent", (RenderFragment)(__builder2 =>
             {
-                __builder2.OpenComponent<global::MudBlazor.MudDataGrid<T>>(3);
+                __builder2.OpenComponent<MudDataGrid<T>>(3);
                 // Items and ServerData are exclusive here: with OnServerData set, the grid gets no
                 // Items and pages through HandleServerData instead.
-                __builder2.AddComponentParameter(4, nameof(global::MudBlazor.MudDataGrid<T>.Items), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<IEnumerable<T>>(OnServerData == null ? _items : null!));
-                __builder2.AddComponentParameter(5, nameof(global::MudBlazor.MudDataGrid<T>.ServerData), OnServerData != null ? new Func<GridState<T>, CancellationToken, Task<GridData<T>>>(HandleServerData) : null);
-                __builder2.AddComponentParameter(6, nameof(global::MudBlazor.MudDataGrid<T>.Bordered), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(Bordered));
-                __builder2.AddComponentParameter(7, nameof(global::MudBlazor.MudDataGrid<T>.Striped), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(Striped));
-                __builder2.AddComponentParameter(8, nameof(global::MudBlazor.MudDataGrid<T>.Dense), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(Dense));
-                __builder2.AddComponentParameter(9, nameof(global::MudBlazor.MudDataGrid<T>.MultiSelection), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(MultiSelection));
-                __builder2.AddComponentParameter(10, nameof(global::MudBlazor.MudDataGrid<T>.SelectOnRowClick), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(SelectOnRowClick));
-                __builder2.AddComponentParameter(59, nameof(global::MudBlazor.MudDataGrid<T>.RowClick), global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<DataGridRowClickEventArgs<T>>(this, e => HandleRowClick(e.Item)));
-                __builder2.AddComponentParameter(11, nameof(global::MudBlazor.MudDataGrid<T>.SelectedItems), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<HashSet<T>>(SelectedItems));
-                __builder2.AddComponentParameter(12, nameof(global::MudBlazor.MudDataGrid<T>.SelectedItemsChanged), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<HashSet<T>>(this, SelectedItemsChanged)));
-                __builder2.AddComponentParameter(13, nameof(global::MudBlazor.MudDataGrid<T>.SelectedItem), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(SelectedItem));
-                __builder2.AddComponentParameter(14, nameof(global::MudBlazor.MudDataGrid<T>.SelectedItemChanged), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<T>(this, SelectedItemChanged)));
-                __builder2.AddComponentParameter(15, nameof(global::MudBlazor.MudDataGrid<T>.ColumnResizeMode), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(ColumnResizeMode));
-                __builder2.AddComponentParameter(16, nameof(global::MudBlazor.MudDataGrid<T>.Elevation), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(Elevation));
-                __builder2.AddComponentParameter(17, nameof(global::MudBlazor.MudDataGrid<T>.HorizontalScrollbar), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(HorizontalScrollbar));
+                __builder2.AddComponentParameter(4, nameof(MudDataGrid<T>.Items), OnServerData == null ? _items : null);
+                __builder2.AddComponentParameter(5, nameof(MudDataGrid<T>.ServerData), OnServerData != null ? new Func<GridState<T>, CancellationToken, Task<GridData<T>>>(HandleServerData) : null);
+                __builder2.AddComponentParameter(6, nameof(MudDataGrid<T>.Bordered), Bordered);
+                __builder2.AddComponentParameter(7, nameof(MudDataGrid<T>.Striped), Striped);
+                __builder2.AddComponentParameter(8, nameof(MudDataGrid<T>.Dense), Dense);
+                __builder2.AddComponentParameter(9, nameof(MudDataGrid<T>.MultiSelection), MultiSelection);
+                __builder2.AddComponentParameter(10, nameof(MudDataGrid<T>.SelectOnRowClick), SelectOnRowClick);
+                __builder2.AddComponentParameter(59, nameof(MudDataGrid<T>.RowClick), EventCallback.Factory.Create<DataGridRowClickEventArgs<T>>(this, e => HandleRowClick(e.Item)));
+                __builder2.AddComponentParameter(11, nameof(MudDataGrid<T>.SelectedItems), SelectedItems);
+                __builder2.AddComponentParameter(12, nameof(MudDataGrid<T>.SelectedItemsChanged), EventCallback.Factory.Create<HashSet<T>>(this, SelectedItemsChanged));
+                __builder2.AddComponentParameter(13, nameof(MudDataGrid<T>.SelectedItem), SelectedItem);
+                __builder2.AddComponentParameter(14, nameof(MudDataGrid<T>.SelectedItemChanged), EventCallback.Factory.Create<T>(this, SelectedItemChanged));
+                __builder2.AddComponentParameter(15, nameof(MudDataGrid<T>.ColumnResizeMode), ColumnResizeMode);
+                __builder2.AddComponentParameter(16, nameof(MudDataGrid<T>.Elevation), Elevation);
+                __builder2.AddComponentParameter(17, nameof(MudDataGrid<T>.HorizontalScrollbar), HorizontalScrollbar);
                 __builder2.AddAttribute(18, "ToolBarContent", (RenderFragment)(__builder3 =>
                 {
                     __builder3.AddContent(19, ToolbarContent);
@@ -55,31 +55,31 @@ namespace FENTEVIO.AbpBasicTheme.Web.Components
                 {
                     if (MultiSelection)
                     {
-                        __builder3.OpenComponent<global::MudBlazor.SelectColumn<T>>(21);
+                        __builder3.OpenComponent<SelectColumn<T>>(21);
                         __builder3.CloseComponent();
                     }
                     __builder3.AddContent(22, ChildContent);
                 }));
                 __builder2.AddAttribute(23, "PagerContent", (RenderFragment)(__builder3 =>
                 {
-                    __builder3.OpenComponent<global::MudBlazor.MudDataGridPager<T>>(24);
+                    __builder3.OpenComponent<MudDataGridPager<T>>(24);
                     __builder3.CloseComponent();
                 }));
                 // The reference setter also raises DataGridChanged so the parent can bind to the
                 // inner grid.
-                __builder2.AddComponentReferenceCapture(25, __value => DataGridRef = (global::MudBlazor.MudDataGrid<T>)__value);
+                __builder2.AddComponentReferenceCapture(25, __value => DataGridRef = (MudDataGrid<T>)__value);
                 __builder2.CloseComponent();
             }));
             __builder.CloseComponent();
             __builder.AddMarkupContent(26, "\n\n");
-            __builder.OpenComponent<global::MudBlazor.MudHidden>(27);
-            __builder.AddComponentParameter(28, nameof(global::MudBlazor.MudHidden.Breakpoint), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(global::MudBlazor.Breakpoint.MdAndUp));
+            __builder.OpenComponent<MudHidden>(27);
+            __builder.AddComponentParameter(28, nameof(MudHidden.Breakpoint), Breakpoint.MdAndUp);
             __builder.AddAttribute(29, "ChildContent", (RenderFragment)(__builder2 =>
             {
                 if (ShowToolbar)
                 {
-                    __builder2.OpenComponent<global::MudBlazor.MudCard>(30);
-                    __builder2.AddComponentParameter(31, nameof(global::MudBlazor.MudCard.Class), "mb-2");
+                    __builder2.OpenComponent<MudCard>(30);
+                    __builder2.AddComponentParameter(31, nameof(MudCard.Class), "mb-2");
                     __builder2.AddAttribute(32, "ChildContent", (RenderFragment)(__builder3 =>
                     {
                         __builder3.AddContent(33, ToolbarContent);
@@ -89,36 +89,36 @@ namespace FENTEVIO.AbpBasicTheme.Web.Components
                 // The card view has no built-in loading bar, so the _loading flag drives one here.
                 if (_loading)
                 {
-                    __builder2.OpenComponent<global::MudBlazor.MudProgressLinear>(34);
-                    __builder2.AddComponentParameter(35, nameof(global::MudBlazor.MudProgressLinear.Color), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(global::MudBlazor.Color.Primary));
-                    __builder2.AddComponentParameter(36, nameof(global::MudBlazor.MudProgressLinear.Indeterminate), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(true));
+                    __builder2.OpenComponent<MudProgressLinear>(34);
+                    __builder2.AddComponentParameter(35, nameof(MudProgressLinear.Color), Color.Primary);
+                    __builder2.AddComponentParameter(36, nameof(MudProgressLinear.Indeterminate), true);
                     __builder2.CloseComponent();
                 }
-                __builder2.OpenComponent<global::MudBlazor.MudStack>(37);
-                __builder2.AddComponentParameter(38, nameof(global::MudBlazor.MudStack.Spacing), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(2));
+                __builder2.OpenComponent<MudStack>(37);
+                __builder2.AddComponentParameter(38, nameof(MudStack.Spacing), 2);
                 __builder2.AddAttribute(39, "ChildContent", (RenderFragment)(__builder3 =>
                 {
                     foreach (var item in _items)
                     {
-                        __builder3.OpenComponent<global::MudBlazor.MudCard>(40);
-                        __builder3.AddComponentParameter(41, nameof(global::MudBlazor.MudCard.Elevation), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(1));
-                        __builder3.AddComponentParameter(42, nameof(global::MudBlazor.MudCard.Class), "pa-2");
+                        __builder3.OpenComponent<MudCard>(40);
+                        __builder3.AddComponentParameter(41, nameof(MudCard.Elevation), 1);
+                        __builder3.AddComponentParameter(42, nameof(MudCard.Class), "pa-2");
                         __builder3.AddAttribute(43, "ChildContent", (RenderFragment)(__builder4 =>
                         {
                             __builder4.OpenElement(44, "div");
                             __builder4.AddAttribute(45, "class", "d-flex align-center");
                             if (MultiSelection)
                             {
-                                __builder4.OpenComponent<global::MudBlazor.MudCheckBox<bool>>(46);
-                                __builder4.AddComponentParameter(47, nameof(global::MudBlazor.MudCheckBox<bool>.Value), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(SelectedItems.Contains(item)));
-                                __builder4.AddComponentParameter(48, nameof(global::MudBlazor.MudCheckBox<bool>.ValueChanged), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<bool>(this, async val => await OnCheckboxChanged(item, val))));
-                                __builder4.AddComponentParameter(49, nameof(global::MudBlazor.MudCheckBox<bool>.Color), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(global::MudBlazor.Color.Primary));
+                                __builder4.OpenComponent<MudCheckBox<bool>>(46);
+                                __builder4.AddComponentParameter(47, nameof(MudCheckBox<bool>.Value), SelectedItems.Contains(item));
+                                __builder4.AddComponentParameter(48, nameof(MudCheckBox<bool>.ValueChanged), EventCallback.Factory.Create<bool>(this, async val => await OnCheckboxChanged(item, val)));
+                                __builder4.AddComponentParameter(49, nameof(MudCheckBox<bool>.Color), Color.Primary);
                                 __builder4.CloseComponent();
                             }
                             __builder4.OpenElement(50, "div");
                             // Clicking the card body goes through HandleRowClick, the same path as
                             // a row click, so single selection and OnRowClick fire in both views.
-                            __builder4.AddAttribute(51, "onclick", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<MouseEventArgs>(this, () => HandleRowClick(item)));
+                            __builder4.AddAttribute(51, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => HandleRowClick(item)));
                             __builder4.AddAttribute(52, "class", "mud-ripple cursor-pointer flex-grow-1");
                             __builder4.AddContent(53, MobileTemplate(item));
                             __builder4.CloseElement();
@@ -128,11 +128,11 @@ namespace FENTEVIO.AbpBasicTheme.Web.Components
                     }
                     __builder3.OpenElement(54, "div");
                     __builder3.AddAttribute(55, "class", "d-flex justify-center mt-4");
-                    __builder3.OpenComponent<global::MudBlazor.MudPagination>(56);
-                    __builder3.AddComponentParameter(57, nameof(global::MudBlazor.MudPagination.SelectedChanged), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<int>(this, OnPageChanged)));
+                    __builder3.OpenComponent<MudPagination>(56);
+                    __builder3.AddComponentParameter(57, nameof(MudPagination.SelectedChanged), EventCallback.Factory.Create<int>(this, OnPageChanged));
                     // _totalPageCount is filled only by HandleServerData, so with local Items the
                     // pager keeps its starting count of zero.
-                    __builder3.AddComponentParameter(58, nameof(global::MudBlazor.MudPagination.Count), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(_totalPageCount));
+                    __builder3.AddComponentParameter(58, nameof(MudPagination.Count), _totalPageCount);
                     __builder3.CloseComponent();
                     __builder3.CloseElement();
                 }));

@@ -34,23 +34,23 @@ namespace FENTEVIO.AbpBasicTheme.Web.Components
 
         protected override void BuildRenderTree(RenderTreeBuilder __builder)
         {
-            __builder.OpenComponent<global::MudBlazor.MudDateRangePicker>(0);
-            __builder.AddComponentParameter(1, nameof(global::MudBlazor.MudDateRangePicker.Label), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(Label));
-            __builder.AddComponentParameter(2, nameof(global::MudBlazor.MudDateRangePicker.DateRange), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(DateRange));
-            __builder.AddComponentParameter(3, nameof(global::MudBlazor.MudDateRangePicker.DateRangeChanged), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<DateRange>(this, OnDateRangeChanged)));
-            __builder.AddComponentParameter(4, nameof(global::MudBlazor.MudDateRangePicker.Variant), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(Variant));
-            __builder.AddComponentParameter(5, nameof(global::MudBlazor.MudDateRangePicker.Margin), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(Margin));
-            __builder.AddComponentParameter(6, nameof(global::MudBlazor.MudDateRangePicker.Clearable), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(Clearable));
-            __builder.AddComponentParameter(7, nameof(global::MudBlazor.MudDateRangePicker.PlaceholderStart), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(PlaceholderStart));
-            __builder.AddComponentParameter(8, nameof(global::MudBlazor.MudDateRangePicker.PlaceholderEnd), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(PlaceholderEnd));
-            __builder.AddComponentParameter(9, nameof(global::MudBlazor.MudDateRangePicker.AutoClose), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(true));
+            __builder.OpenComponent<MudDateRangePicker>(0);
+            __builder.AddComponentParameter(1, nameof(MudDateRangePicker.Label), Label);
+            __builder.AddComponentParameter(2, nameof(MudDateRangePicker.DateRange), DateRange);
+            __builder.AddComponentParameter(3, nameof(MudDateRangePicker.DateRangeChanged), EventCallback.Factory.Create<DateRange>(this, OnDateRangeChanged));
+            __builder.AddComponentParameter(4, nameof(MudDateRangePicker.Variant), Variant);
+            __builder.AddComponentParameter(5, nameof(MudDateRangePicker.Margin), Margin);
+            __builder.AddComponentParameter(6, nameof(MudDateRangePicker.Clearable), Clearable);
+            __builder.AddComponentParameter(7, nameof(MudDateRangePicker.PlaceholderStart), PlaceholderStart);
+            __builder.AddComponentParameter(8, nameof(MudDateRangePicker.PlaceholderEnd), PlaceholderEnd);
+            __builder.AddComponentParameter(9, nameof(MudDateRangePicker.AutoClose), true);
             // Both the input field and the title use the fixed day/month/two-digit-year pattern,
             // e.g. 05/03/24, whatever the user's culture.
-            __builder.AddComponentParameter(10, nameof(global::MudBlazor.MudDateRangePicker.DateFormat), "dd/MM/yy");
-            __builder.AddComponentParameter(11, nameof(global::MudBlazor.MudDateRangePicker.PickerVariant), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(_pickerVariant));
-            __builder.AddComponentParameter(12, nameof(global::MudBlazor.MudDateRangePicker.DisplayMonths), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(_displayMonths));
-            __builder.AddComponentParameter(13, nameof(global::MudBlazor.MudDateRangePicker.TitleDateFormat), "dd/MM/yy");
-            __builder.AddComponentParameter(14, nameof(global::MudBlazor.MudDateRangePicker.Class), global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(Class));
+            __builder.AddComponentParameter(10, nameof(MudDateRangePicker.DateFormat), "dd/MM/yy");
+            __builder.AddComponentParameter(11, nameof(MudDateRangePicker.PickerVariant), _pickerVariant);
+            __builder.AddComponentParameter(12, nameof(MudDateRangePicker.DisplayMonths), _displayMonths);
+            __builder.AddComponentParameter(13, nameof(MudDateRangePicker.TitleDateFormat), "dd/MM/yy");
+            __builder.AddComponentParameter(14, nameof(MudDateRangePicker.Class), Class);
             __builder.CloseComponent();
         }
 

@@ -27,9 +27,7 @@ public class SharedPageHeader : ComponentBase
         if (BreadcrumbItems != null && BreadcrumbItems.Any())
         {
             builder.OpenComponent<MudBreadcrumbs>(2);
-            // The cast works because List<T> implements IReadOnlyList<T>; the caller's list is
-            // passed on directly.
-            builder.AddComponentParameter(3, "Items", (IReadOnlyList<BreadcrumbItem>)BreadcrumbItems);
+            builder.AddComponentParameter(3, "Items", BreadcrumbItems);
             builder.AddComponentParameter(4, "Class", "pa-0 mb-1");
             builder.CloseComponent();
         }

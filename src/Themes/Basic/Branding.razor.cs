@@ -26,7 +26,7 @@ public class Branding : ComponentBase
             // "~/images/logo.png" becomes "images/logo.png".
             builder.AddAttribute(1, "Src", BrandingProvider.LogoUrl.TrimStart('/', '~'));
             builder.AddAttribute(2, "Alt", BrandingProvider.AppName);
-            builder.AddAttribute(3, "Height", (int?)45);
+            builder.AddAttribute(3, "Height", 45);
             builder.CloseComponent();
         }
 

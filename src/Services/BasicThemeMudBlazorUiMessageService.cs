@@ -12,7 +12,7 @@ namespace FENTEVIO.AbpBasicTheme.Web.Services
     /// ReplaceServices makes this class take the place of the registered message service, scoped
     /// per user circuit.
     /// </summary>
-    [Volo.Abp.DependencyInjection.Dependency(ReplaceServices = true)]
+    [Dependency(ReplaceServices = true)]
     public class BasicThemeMudBlazorUiMessageService : MudBlazorUiMessageService, IScopedDependency
     {
         private readonly IDialogService _dialogService;

@@ -10,7 +10,7 @@ namespace FENTEVIO.AbpBasicTheme.Web.Services
     /// ReplaceServices swaps this in for the registered notification service; the parameterless
     /// base constructor is used.
     /// </summary>
-    [Volo.Abp.DependencyInjection.Dependency(ReplaceServices = true)]
+    [Dependency(ReplaceServices = true)]
     public class BasicThemeMudBlazorUiNotificationService : MudBlazorUiNotificationService, IScopedDependency
     {
         public BasicThemeMudBlazorUiNotificationService()

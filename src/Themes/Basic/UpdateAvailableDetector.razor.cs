@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.JSInterop;
 using Microsoft.Extensions.DependencyInjection;
 using Volo.Abp.MudBlazorUI;
@@ -14,7 +15,7 @@ namespace FENTEVIO.AbpBasicTheme.Web.Themes.Basic
         /// <summary>
         /// Renders nothing; the component exists only for its startup log.
         /// </summary>
-        protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+        protected override void BuildRenderTree(RenderTreeBuilder __builder)
         {
         }
 
